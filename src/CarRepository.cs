@@ -151,7 +151,7 @@ namespace CarMate01
                 }
 
                 // Delete all tasks and logs of the car
-                List<Task> tasks = taskRepository.GetAllTasks(car.Id);
+                List<Models.Task> tasks = taskRepository.GetAllTasks(car.Id);
                 List<WorkLog> workLogs = workLogRepository.GetAllWorkLogs("VehicleId", car.Id);
 
                 // A failed child delete only shows a message, and the vehicle row is still deleted
