@@ -134,7 +134,7 @@ namespace CarMate01
 
 
         /// <summary>
-        /// The car's tasks and work logs are deleted before the vehicle row itself.
+        /// The car's work logs, then its tasks, are deleted before the vehicle row itself.
         /// </summary>
         public bool DeleteCar(Car car)
         {
@@ -156,13 +156,13 @@ namespace CarMate01
 
                 // A failed child delete only shows a message, and the vehicle row is still deleted
                 // afterwards.
-                if (tasks.Count > 0)
-                {
-                    if (!taskRepository.DeleteAllTasks(car.Id)) MessageBox.Show("Couldn't delete tasks");
-                }
                 if (workLogs.Count > 0)
                 {
                     if (!workLogRepository.DeleteAllWorkLogsCar(car.Id)) MessageBox.Show("Couldn't delete work logs");
+                }
+                if (tasks.Count > 0)
+                {
+                    if (!taskRepository.DeleteAllTasks(car.Id)) MessageBox.Show("Couldn't delete tasks");
                 }
 
                 using (SQLiteConnection connection = new SQLiteConnection(connectionString))

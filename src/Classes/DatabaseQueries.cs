@@ -60,8 +60,8 @@ namespace CarMate01.Classes
                     conn.Open();
                     Console.WriteLine("Connected to the database.");
 
-                    // SQLite turns foreign key checks on for each connection, so this affects only
-                    // this connection and not the ones the repositories open.
+                    // The SQLite build the program ships with checks foreign keys on every
+                    // connection, so rows must be deleted children first.
                     using (var pragmaCmd = new SQLiteCommand("PRAGMA foreign_keys = ON;", conn))
                     {
                         pragmaCmd.ExecuteNonQuery();
