@@ -6,6 +6,29 @@ namespace CarMate01.Tests
     public class CarTests : DataLayerTest
     {
         [Fact]
+        public void RaiseMileageStoresHigherAndRefusesEqualOrLower()
+        {
+            Car car = AddCar("Daily", 50000);
+            var cars = new CarRepository();
+
+            Assert.True(cars.EditMileage(car.Id, 51000));
+            Assert.False(cars.EditMileage(car.Id, 51000));
+            Assert.False(cars.EditMileage(car.Id, 49000));
+            Assert.Equal(51000, cars.GetCar(car.Id).Mileage);
+        }
+
+        [Fact]
+        public void RenameCarStoresNewNameAndRefusesSameName()
+        {
+            Car car = AddCar("Daily", 50000);
+            var cars = new CarRepository();
+
+            Assert.True(cars.EditName(car.Id, "Weekend"));
+            Assert.False(cars.EditName(car.Id, "Weekend"));
+            Assert.Equal("Weekend", cars.GetCar(car.Id).Name);
+        }
+
+        [Fact]
         public void DeleteCarRemovesItsLogsTasksAndRowOnly()
         {
             Car car = AddCar("Old", 90000);
