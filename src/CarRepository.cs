@@ -154,8 +154,8 @@ namespace CarMate01
                 List<Models.Task> tasks = taskRepository.GetAllTasks(car.Id);
                 List<WorkLog> workLogs = workLogRepository.GetAllWorkLogs("VehicleId", car.Id);
 
-                // A failed child delete only shows a message, and the vehicle row is still deleted
-                // afterwards.
+                // A failed child delete only shows a message, and the vehicle row delete is still
+                // tried afterwards.
                 if (workLogs.Count > 0)
                 {
                     if (!workLogRepository.DeleteAllWorkLogsCar(car.Id)) MessageBox.Show("Couldn't delete work logs");
