@@ -42,12 +42,15 @@ namespace CarMate01.Tests
 
             Assert.True(new CarRepository().DeleteCar(car));
 
-            Assert.Equal(0, Count("Vehicles", "Id", car.Id));
-            Assert.Equal(0, Count("Tasks", "VehicleId", car.Id));
-            Assert.Equal(0, Count("WorkLog", "VehicleId", car.Id));
-            Assert.Equal(1, Count("Vehicles", "Id", other.Id));
-            Assert.Equal(1, Count("Tasks", "VehicleId", other.Id));
-            Assert.Equal(1, Count("WorkLog", "VehicleId", other.Id));
+            var cars = new CarRepository();
+            var tasks = new TaskRepository();
+            var logs = new WorkLogRepository();
+            Assert.Null(cars.GetCar(car.Id));
+            Assert.Empty(tasks.GetAllTasks(car.Id));
+            Assert.Empty(logs.GetAllWorkLogs("VehicleId", car.Id));
+            Assert.NotNull(cars.GetCar(other.Id));
+            Assert.Single(tasks.GetAllTasks(other.Id));
+            Assert.Single(logs.GetAllWorkLogs("VehicleId", other.Id));
         }
     }
 }

@@ -47,19 +47,6 @@ namespace CarMate01.Tests
             Assert.True(new WorkLogRepository().AddWorkLog(new WorkLog(car.Id, task.Id, task.Name, "note", mileage)));
         }
 
-        protected static long Count(string table, string column, int value)
-        {
-            using (var connection = new SQLiteConnection($"Data Source={DbPath};Version=3;"))
-            {
-                connection.Open();
-                using (var command = new SQLiteCommand($"SELECT COUNT(*) FROM {table} WHERE {column} = @Value", connection))
-                {
-                    command.Parameters.AddWithValue("@Value", value);
-                    return (long)command.ExecuteScalar();
-                }
-            }
-        }
-
         protected static List<string> Tables()
         {
             var names = new List<string>();
