@@ -126,7 +126,7 @@ namespace CarMate01
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Error loading cars: " + ex.Message);
+                MessageBox.Show("Error loading cars: " + ex.Message);
             }
 
             return cars;

@@ -84,8 +84,9 @@ namespace CarMate01
                     emptyName.ShowDialog();
                     return false;
                 }
-                // The shared task object is renamed before the database write. If EditName fails,
-                // the caller's object keeps the new name even though the row does not.
+                // The shared task object is renamed before the database write, and gets its old
+                // name back if EditName fails.
+                string oldName = _task.Name;
                 _task.Name = newName;
 
                 if (taskRepository.EditName(_task))
@@ -93,6 +94,7 @@ namespace CarMate01
                     return true;
                 }
 
+                _task.Name = oldName;
                 return false;
             }
             catch (FormatException ex)

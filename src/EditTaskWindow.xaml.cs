@@ -137,11 +137,11 @@ namespace CarMate01
                 }
             }
 
-            // Set the task editing window context
-            _task = taskRepository.GetTask(_task.Id);
+            // Only the last-done value is read back from the database, because deleting a log can
+            // change it; the caller's task and its unsaved edits are kept.
+            _task.LastDone = taskRepository.GetTask(_task.Id)?.LastDone ?? _task.LastDone;
 
-            // The task is reloaded from the database first, because deleting a log can change its
-            // last-done value.
+            // Set the task editing window context
             this.DataContext = null;
             this.DataContext = _task;
             LoadWorkLogs();

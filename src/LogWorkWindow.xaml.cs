@@ -87,7 +87,7 @@ namespace CarMate01
             try
             {
                 // If no task was passed to the constructor, it is taken from the ComboBox
-                if (selectedTask == null)
+                if (TaskComboBox.Visibility == Visibility.Visible)
                 {
                     // Mileage is checked for blank only on the combo box path; with a fixed task,
                     // a blank box fails in int.Parse inside LogWork.
@@ -97,8 +97,7 @@ namespace CarMate01
                         customMessageBox.ShowDialog();
                         return false;
                     }   
-                    // Once chosen, the task stays in selectedTask, so a later failed save followed
-                    // by another try uses that same task.
+                    // Read again on every save, so after a failed save the task now chosen is used.
                     selectedTask = TaskComboBox.SelectedItem as Models.Task;
                 }
                 // Call the log work function
@@ -145,13 +144,12 @@ namespace CarMate01
                     }
                     // Create the WorkLog object
                     workLog = new WorkLog(_car.Id,selectedTask.Id, selectedTask.Name, notes, mileage);
+                    // Store the WorkLog object in the database; LastDone changes only once it is saved.
+                    if (!workLogRepository.AddWorkLog(workLog)) return false;
                     // Update the task's last done mileage if the new log is more recent
                     if (workLog.Mileage > selectedTask.LastDone) selectedTask.LastDone = workLog.Mileage;
-                    // LastDone is written before the log row is added; if adding the log then
-                    // fails, the updated task value stays saved.
                     taskRepository.UpdateLastDone(selectedTask);
-                    // Store the WorkLog object in the database.
-                    return workLogRepository.AddWorkLog(workLog);
+                    return true;
                 }
                 else return false;
                 

@@ -54,7 +54,7 @@ namespace CarMate01
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Error adding car: " + ex.Message);
+                MessageBox.Show("Error adding task: " + ex.Message);
                 return false;
             }
         }
@@ -435,7 +435,7 @@ namespace CarMate01
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Error checking tasks: " + ex.Message);
+                MessageBox.Show("Error checking tasks: " + ex.Message);
                 return false;
             }
         }

@@ -235,7 +235,7 @@ namespace CarMate01
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Error checking tasks: " + ex.Message);
+                MessageBox.Show("Error checking work logs: " + ex.Message);
                 return false;
             }
         }
