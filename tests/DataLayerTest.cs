@@ -39,12 +39,12 @@ namespace CarMate01.Tests
             return tasks.GetAllTasks(car.Id).Find(t => t.Name == name);
         }
 
-        /// <summary>Logs work as LogWorkWindow.LogWork does: LastDone first, then the log row.</summary>
+        /// <summary>Logs work as LogWorkWindow.LogWork does: the log row first, then LastDone.</summary>
         protected static void LogWork(Car car, Models.Task task, int mileage)
         {
+            Assert.True(new WorkLogRepository().AddWorkLog(new WorkLog(car.Id, task.Id, task.Name, "note", mileage)));
             if (mileage > task.LastDone) task.LastDone = mileage;
             Assert.True(new TaskRepository().UpdateLastDone(task));
-            Assert.True(new WorkLogRepository().AddWorkLog(new WorkLog(car.Id, task.Id, task.Name, "note", mileage)));
         }
 
         protected static List<string> Tables()
