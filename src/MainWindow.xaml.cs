@@ -31,11 +31,6 @@ namespace CarMate01
             carRepository = new CarRepository();
 
             LoadCars();
-
-            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CarMate.db");
-            string connectionString = $"Data Source={path};Version=3;";
-           
-            
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace CarMate01.Classes
         private readonly string connectionString;
 
         /// <summary>
-        /// The file sits next to the executable, the same path MainWindow builds.
+        /// The file sits next to the executable, the same path the repositories build.
         /// </summary>
         public DatabaseQueries()
         {
