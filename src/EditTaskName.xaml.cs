@@ -74,14 +74,14 @@ namespace CarMate01
                 // The length counts the text as typed, including any leading or trailing spaces.
                 if (newName.Length > 15)
                 {
-                    CustomMessageBox emptyName = new CustomMessageBox("Task name cannot be longer than 15 characters.");
-                    emptyName.ShowDialog();
+                    CustomMessageBox tooLongName = new CustomMessageBox("Task name cannot be longer than 15 characters.");
+                    tooLongName.ShowDialog();
                     return false;
                 }
                 if (_task.Name == newName)
                 {
-                    CustomMessageBox emptyName = new CustomMessageBox("New name can't be the same as current name.");
-                    emptyName.ShowDialog();
+                    CustomMessageBox sameName = new CustomMessageBox("New name can't be the same as current name.");
+                    sameName.ShowDialog();
                     return false;
                 }
                 // The shared task object is renamed before the database write, and gets its old

@@ -104,8 +104,8 @@ namespace CarMate01
             }
             catch (Exception ex)
             {
-                CustomMessageBox AN = new CustomMessageBox("Error loading cars: " + ex.Message, false);
-                AN.ShowDialog();
+                CustomMessageBox customMessageBox = new CustomMessageBox("Error loading cars: " + ex.Message, false);
+                customMessageBox.ShowDialog();
             }
         }
         private void MinimizeWindow_Click(object sender, RoutedEventArgs e)

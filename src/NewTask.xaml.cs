@@ -63,8 +63,8 @@ namespace CarMate01
                 // be filled in.
                 if (string.IsNullOrWhiteSpace(NameTextBox.Text) || string.IsNullOrWhiteSpace(Interval.Text) || string.IsNullOrWhiteSpace(LastDoneMileageTextBox.Text))
                 {
-                    CustomMessageBox AN = new CustomMessageBox("Please fill in all the required fields.", false);
-                    AN.ShowDialog();
+                    CustomMessageBox customMessageBox = new CustomMessageBox("Please fill in all the required fields.", false);
+                    customMessageBox.ShowDialog();
                     return false;
                 }
 
